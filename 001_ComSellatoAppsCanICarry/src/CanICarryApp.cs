@@ -49,6 +49,11 @@ namespace Com.Sellato.Apps.CanICarry {
         private CanICarryData myData = new CanICarryData();
 
         /// <summary>
+        /// The list's columns, in the order ToListViewItem adds the subitems.
+        /// </summary>
+        private enum lv_Permits_Col { STATE, CCW_STATUS, NONRESIDENT_PERMIT, PERMIT_TYPE, COVERAGE_CHANGE, INFO_UPDATED }
+
+        /// <summary>
         /// Required designer variable.
         /// </summary>
         private System.ComponentModel.Container components = null;
@@ -504,7 +509,7 @@ namespace Com.Sellato.Apps.CanICarry {
             if(!fi.Exists) {
                 // An explicit exception is thrown, so callers show a message naming the missing
                 // file.
-                throw new Exception(string.Format("CCW database file \"{0}\" not found.", filename));
+                throw new Exception(string.Format(TEXT.ERRORS.FILENOTFOUND_FORMAT, filename));
             }
 
             XmlDocument xd = new XmlDocument();
@@ -539,7 +544,7 @@ namespace Com.Sellato.Apps.CanICarry {
             StateCCWInfo sci;
             foreach(US_STATES state in Enum.GetValues(typeof(US_STATES))) {
                 // NONE is an enum member, not a real state, so it gets no row.
-                if(state == US_STATES.NONE) continue;
+                if(state == US_STATES._NONE) continue;
 
                 sci = (StateCCWInfo) myData.StateCcwInfos[state];
                 this.lv_Permits.Items.Add(ToListViewItem(sci));
@@ -655,7 +660,7 @@ namespace Com.Sellato.Apps.CanICarry {
             CCW_PERMIT_TYPE nextType = CCW_PERMIT_TYPE.NONE;
 
             // States with no CCW status are never given a permit. Clicking them does nothing.
-            if(sci.CCWStatus == CCW_STATUS.NONE) return;
+            if(sci.CCWStatus == CCW_STATUS.NO_ISSUE) return;
 
             // no permit? got res? get permit
             if(currentType == CCW_PERMIT_TYPE.NONE) {
@@ -870,7 +875,7 @@ namespace Com.Sellato.Apps.CanICarry {
             StateCCWInfo sci;
             foreach(US_STATES state in Enum.GetValues(typeof(US_STATES))) {
                 sci = (StateCCWInfo)myData.StateCcwInfos[state];
-                if(sci.NonResidentPermit && sci.CCWStatus >= CCW_STATUS.REASONABLE_MAY_ISSUE) {
+                if(sci.NonResidentPermit && sci.CCWStatus >= CCW_STATUS.MAY_ISSUE_REASONABLE) {
                     setPermit(sci.Name, CCW_PERMIT_TYPE.NON_RESIDENT);
                 }
             }        
@@ -880,7 +885,7 @@ namespace Com.Sellato.Apps.CanICarry {
             StateCCWInfo sci;
             foreach(US_STATES state in Enum.GetValues(typeof(US_STATES))) {
                 sci = (StateCCWInfo)myData.StateCcwInfos[state];
-                if(sci.NonResidentPermit && sci.CCWStatus >= CCW_STATUS.UNREASONABLE_MAY_ISSUE) {
+                if(sci.NonResidentPermit && sci.CCWStatus >= CCW_STATUS.MAY_ISSUE_UNREASONABLE) {
                     setPermit(sci.Name, CCW_PERMIT_TYPE.NON_RESIDENT);
                 }
             }        
@@ -892,7 +897,7 @@ namespace Com.Sellato.Apps.CanICarry {
                 sci = (StateCCWInfo)myData.StateCcwInfos[state];
                 // Deselecting uses the same order in reverse: each wider choice raises the upper
                 // bound, until the last one clears every non-resident-eligible state.
-                if(sci.NonResidentPermit && sci.CCWStatus <= CCW_STATUS.UNREASONABLE_MAY_ISSUE) {
+                if(sci.NonResidentPermit && sci.CCWStatus <= CCW_STATUS.MAY_ISSUE_UNREASONABLE) {
                     // Resident permits in these states are also set to NONE, because the test
                     // looks only at NonResidentPermit and status.
                     setPermit(sci.Name, CCW_PERMIT_TYPE.NONE);
@@ -904,7 +909,7 @@ namespace Com.Sellato.Apps.CanICarry {
             StateCCWInfo sci;
             foreach(US_STATES state in Enum.GetValues(typeof(US_STATES))) {
                 sci = (StateCCWInfo)myData.StateCcwInfos[state];
-                if(sci.NonResidentPermit && sci.CCWStatus <= CCW_STATUS.REASONABLE_MAY_ISSUE) {
+                if(sci.NonResidentPermit && sci.CCWStatus <= CCW_STATUS.MAY_ISSUE_REASONABLE) {
                     setPermit(sci.Name, CCW_PERMIT_TYPE.NONE);
                 }
             }        

@@ -128,8 +128,8 @@ namespace Com.Sellato.Apps.CanICarry {
 			}
 
 			// A non-resident permit is refused for a state that does not issue one. Any permit is
-			// refused for an unsupported state.
-			if(myState.CCWStatus == CCW_STATUS.UNSUPPORTED || 
+			// refused for a state that issues none.
+			if(myState.CCWStatus == CCW_STATUS.NO_ISSUE || 
 			   (permitType == CCW_PERMIT_TYPE.NON_RESIDENT && !myState.NonResidentPermit)) {
 				return numCoveredStates;
 			}
@@ -272,7 +272,7 @@ namespace Com.Sellato.Apps.CanICarry {
 
 				// Entries may be null when the loaded XML omits a state. LoadXmlDocument fills a
 				// Hashtable with only the states present.
-				if(stateCCWInfo!=null && stateCCWInfo.Name != US_STATES.NONE) {
+				if(stateCCWInfo!=null && stateCCWInfo.Name != US_STATES._NONE) {
 					if(stateCCWInfo.CCWStatus == CCW_STATUS.UNRESTRICTED) {
 						IList honorers = myCoveredStates[stateCCWInfo.Name] as IList;
 						
@@ -316,7 +316,7 @@ namespace Com.Sellato.Apps.CanICarry {
 			FileInfo fi = new FileInfo(xmlFilename);
 
 			if(!fi.Exists) {
-				throw new Exception(String.Format("CCW database file \"{0}\" not found.",xmlFilename));
+				throw new Exception(String.Format(TEXT.ERRORS.FILENOTFOUND_FORMAT, xmlFilename));
 
 			} else {
 				XmlDocument xmlDocument = new XmlDocument();

@@ -68,7 +68,7 @@ namespace Com.Sellato.Apps.CanICarry
         }
 
         /// <summary>
-        /// Takes the enum name, such as "NEW_YORK", not the display name "New York". Throws on
+        /// Takes the enum name, such as "NY", not the display name "New York". Throws on
         /// anything else.
         /// </summary>
         public static US_STATES LookupState(string stateStr)
@@ -83,133 +83,133 @@ namespace Com.Sellato.Apps.CanICarry
         
         /// <summary>
         /// Returns an empty string for a value with no case; LookupStateFullName(string) maps that
-        /// back to NO_CCW.
+        /// back to _NONE.
         /// </summary>
         public static string LookupStateFullName(US_STATES state)
         {
             switch(state)
             {
-                case US_STATES.NO_CCW: return "None";
-                case US_STATES.ALASKA: return "Alaska";
-                case US_STATES.ALABAMA: return "Alabama";
-                case US_STATES.ARKANSAS: return "Arkansas";
-                case US_STATES.ARIZONA: return "Arizona";
-                case US_STATES.CALIFORNIA: return "California";
-                case US_STATES.COLORADO: return "Colorado";
-                case US_STATES.CONNECTICUT: return "Connecticut";
-                case US_STATES.WASHINGTON_D_C: return "Washington D.C.";
-                case US_STATES.DELAWARE: return "Delaware";
-                case US_STATES.FLORIDA: return "Florida";
-                case US_STATES.GEORGIA: return "Georgia";
-                case US_STATES.HAWAII: return "Hawaii";
-                case US_STATES.IOWA: return "Iowa";
-                case US_STATES.IDAHO: return "Idaho";
-                case US_STATES.ILLINOIS: return "Illinois";
-                case US_STATES.INDIANA: return "Indiana";
-                case US_STATES.KANSAS: return "Kansas";
-                case US_STATES.KENTUCKY: return "Kentucky";
-                case US_STATES.LOUISIANA: return "Louisiana";
-                case US_STATES.MASSACHUSETTS: return "Massachusetts";
-                case US_STATES.MARYLAND: return "Maryland";
-                case US_STATES.MAINE: return "Maine";
-                case US_STATES.MICHIGAN: return "Michigan";
-                case US_STATES.MINNESOTA: return "Minnesota";
-                case US_STATES.MISSOURI: return "Missouri";
-                case US_STATES.MISSISSIPPI: return "Mississippi";
-                case US_STATES.MONTANA: return "Montana";
-                case US_STATES.NORTH_CAROLINA: return "North Carolina";
-                case US_STATES.NORTH_DAKOTA: return "North Dakota";
-                case US_STATES.NEBRASKA: return "Nebraska";
-                case US_STATES.NEW_HAMPSHIRE: return "New Hampshire";
-                case US_STATES.NEW_JERSEY: return "New Jersey";
-                case US_STATES.NEW_MEXICO: return "New Mexico";
-                case US_STATES.NEVADA: return "Nevada";
-                case US_STATES.NEW_YORK: return "New York";
-                case US_STATES.OHIO: return "Ohio";
-                case US_STATES.OKLAHOMA: return "Oklahoma";
-                case US_STATES.OREGON: return "Oregon";
-                case US_STATES.PENNSYLVANIA: return "Pennsylvania";
-                case US_STATES.PUERTO_RICO: return "Puerto Rico";
-                case US_STATES.RHODE_ISLAND: return "Rhode Island";
-                case US_STATES.SOUTH_CAROLINA: return "South Carolina";
-                case US_STATES.SOUTH_DAKOTA: return "South Dakota";
-                case US_STATES.TENNESSEE: return "Tennessee";
-                case US_STATES.TEXAS: return "Texas";
-                case US_STATES.UTAH: return "Utah";
-                case US_STATES.VIRGINIA: return "Virginia";
-                case US_STATES.VIRGIN_ISLANDS: return "Virgin Islands";
-                case US_STATES.VERMONT: return "Vermont";
-                case US_STATES.WASHINGTON: return "Washington";
-                case US_STATES.WISCONSIN: return "Wisconsin";
-                case US_STATES.WEST_VIRGINIA: return "West Virginia";
-                case US_STATES.WYOMING: return "Wyoming";
+                case US_STATES._NONE: return "None";
+                case US_STATES.AK: return "Alaska";
+                case US_STATES.AL: return "Alabama";
+                case US_STATES.AR: return "Arkansas";
+                case US_STATES.AZ: return "Arizona";
+                case US_STATES.CA: return "California";
+                case US_STATES.CO: return "Colorado";
+                case US_STATES.CT: return "Connecticut";
+                case US_STATES.DC: return "Washington D.C.";
+                case US_STATES.DE: return "Delaware";
+                case US_STATES.FL: return "Florida";
+                case US_STATES.GA: return "Georgia";
+                case US_STATES.HI: return "Hawaii";
+                case US_STATES.IA: return "Iowa";
+                case US_STATES.ID: return "Idaho";
+                case US_STATES.IL: return "Illinois";
+                case US_STATES.IN: return "Indiana";
+                case US_STATES.KS: return "Kansas";
+                case US_STATES.KY: return "Kentucky";
+                case US_STATES.LA: return "Louisiana";
+                case US_STATES.MA: return "Massachusetts";
+                case US_STATES.MD: return "Maryland";
+                case US_STATES.ME: return "Maine";
+                case US_STATES.MI: return "Michigan";
+                case US_STATES.MN: return "Minnesota";
+                case US_STATES.MO: return "Missouri";
+                case US_STATES.MS: return "Mississippi";
+                case US_STATES.MT: return "Montana";
+                case US_STATES.NC: return "North Carolina";
+                case US_STATES.ND: return "North Dakota";
+                case US_STATES.NE: return "Nebraska";
+                case US_STATES.NH: return "New Hampshire";
+                case US_STATES.NJ: return "New Jersey";
+                case US_STATES.NM: return "New Mexico";
+                case US_STATES.NV: return "Nevada";
+                case US_STATES.NY: return "New York";
+                case US_STATES.OH: return "Ohio";
+                case US_STATES.OK: return "Oklahoma";
+                case US_STATES.OR: return "Oregon";
+                case US_STATES.PA: return "Pennsylvania";
+                case US_STATES.PR: return "Puerto Rico";
+                case US_STATES.RI: return "Rhode Island";
+                case US_STATES.SC: return "South Carolina";
+                case US_STATES.SD: return "South Dakota";
+                case US_STATES.TN: return "Tennessee";
+                case US_STATES.TX: return "Texas";
+                case US_STATES.UT: return "Utah";
+                case US_STATES.VA: return "Virginia";
+                case US_STATES.VI: return "Virgin Islands";
+                case US_STATES.VT: return "Vermont";
+                case US_STATES.WA: return "Washington";
+                case US_STATES.WI: return "Wisconsin";
+                case US_STATES.WV: return "West Virginia";
+                case US_STATES.WY: return "Wyoming";
                 default: return "";
             }
         }
 
         /// <summary>
-        /// Matching is exact and case-sensitive. Unknown text and null both give NO_CCW, the same
+        /// Matching is exact and case-sensitive. Unknown text and null both give _NONE, the same
         /// as "None", so the two cannot be told apart.
         /// </summary>
         public static US_STATES LookupStateFullName(string state)
         {
             switch(state)
             {
-                case "None": return US_STATES.NO_CCW;
-                case "Alaska": return US_STATES.ALASKA;
-                case "Alabama": return US_STATES.ALABAMA;
-                case "Arkansas": return US_STATES.ARKANSAS;
-                case "Arizona": return US_STATES.ARIZONA;
-                case "California": return US_STATES.CALIFORNIA;
-                case "Colorado": return US_STATES.COLORADO;
-                case "Connecticut": return US_STATES.CONNECTICUT;
-                case "Washington D.C.": return US_STATES.WASHINGTON_D_C;
-                case "Delaware": return US_STATES.DELAWARE;
-                case "Florida": return US_STATES.FLORIDA;
-                case "Georgia": return US_STATES.GEORGIA;
-                case "Hawaii": return US_STATES.HAWAII;
-                case "Iowa": return US_STATES.IOWA;
-                case "Idaho": return US_STATES.IDAHO;
-                case "Illinois": return US_STATES.ILLINOIS;
-                case "Indiana": return US_STATES.INDIANA;
-                case "Kansas": return US_STATES.KANSAS;
-                case "Kentucky": return US_STATES.KENTUCKY;
-                case "Louisiana": return US_STATES.LOUISIANA;
-                case "Massachusetts": return US_STATES.MASSACHUSETTS;
-                case "Maryland": return US_STATES.MARYLAND;
-                case "Maine": return US_STATES.MAINE;
-                case "Michigan": return US_STATES.MICHIGAN;
-                case "Minnesota": return US_STATES.MINNESOTA;
-                case "Missouri": return US_STATES.MISSOURI;
-                case "Mississippi": return US_STATES.MISSISSIPPI;
-                case "Montana": return US_STATES.MONTANA;
-                case "North Carolina": return US_STATES.NORTH_CAROLINA;
-                case "North Dakota": return US_STATES.NORTH_DAKOTA;
-                case "Nebraska": return US_STATES.NEBRASKA;
-                case "New Hampshire": return US_STATES.NEW_HAMPSHIRE;
-                case "New Jersey": return US_STATES.NEW_JERSEY;
-                case "New Mexico": return US_STATES.NEW_MEXICO;
-                case "Nevada": return US_STATES.NEVADA;
-                case "New York": return US_STATES.NEW_YORK;
-                case "Ohio": return US_STATES.OHIO;
-                case "Oklahoma": return US_STATES.OKLAHOMA;
-                case "Oregon": return US_STATES.OREGON;
-                case "Pennsylvania": return US_STATES.PENNSYLVANIA;
-                case "Puerto Rico": return US_STATES.PUERTO_RICO;
-                case "Rhode Island": return US_STATES.RHODE_ISLAND;
-                case "South Carolina": return US_STATES.SOUTH_CAROLINA;
-                case "South Dakota": return US_STATES.SOUTH_DAKOTA;
-                case "Tennessee": return US_STATES.TENNESSEE;
-                case "Texas": return US_STATES.TEXAS;
-                case "Utah": return US_STATES.UTAH;
-                case "Virginia": return US_STATES.VIRGINIA;
-                case "Virgin Islands": return US_STATES.VIRGIN_ISLANDS;
-                case "Vermont": return US_STATES.VERMONT;
-                case "Washington": return US_STATES.WASHINGTON;
-                case "Wisconsin": return US_STATES.WISCONSIN;
-                case "West Virginia": return US_STATES.WEST_VIRGINIA;
-                case "Wyoming": return US_STATES.WYOMING;
-                default: return US_STATES.NO_CCW;
+                case "None": return US_STATES._NONE;
+                case "Alaska": return US_STATES.AK;
+                case "Alabama": return US_STATES.AL;
+                case "Arkansas": return US_STATES.AR;
+                case "Arizona": return US_STATES.AZ;
+                case "California": return US_STATES.CA;
+                case "Colorado": return US_STATES.CO;
+                case "Connecticut": return US_STATES.CT;
+                case "Washington D.C.": return US_STATES.DC;
+                case "Delaware": return US_STATES.DE;
+                case "Florida": return US_STATES.FL;
+                case "Georgia": return US_STATES.GA;
+                case "Hawaii": return US_STATES.HI;
+                case "Iowa": return US_STATES.IA;
+                case "Idaho": return US_STATES.ID;
+                case "Illinois": return US_STATES.IL;
+                case "Indiana": return US_STATES.IN;
+                case "Kansas": return US_STATES.KS;
+                case "Kentucky": return US_STATES.KY;
+                case "Louisiana": return US_STATES.LA;
+                case "Massachusetts": return US_STATES.MA;
+                case "Maryland": return US_STATES.MD;
+                case "Maine": return US_STATES.ME;
+                case "Michigan": return US_STATES.MI;
+                case "Minnesota": return US_STATES.MN;
+                case "Missouri": return US_STATES.MO;
+                case "Mississippi": return US_STATES.MS;
+                case "Montana": return US_STATES.MT;
+                case "North Carolina": return US_STATES.NC;
+                case "North Dakota": return US_STATES.ND;
+                case "Nebraska": return US_STATES.NE;
+                case "New Hampshire": return US_STATES.NH;
+                case "New Jersey": return US_STATES.NJ;
+                case "New Mexico": return US_STATES.NM;
+                case "Nevada": return US_STATES.NV;
+                case "New York": return US_STATES.NY;
+                case "Ohio": return US_STATES.OH;
+                case "Oklahoma": return US_STATES.OK;
+                case "Oregon": return US_STATES.OR;
+                case "Pennsylvania": return US_STATES.PA;
+                case "Puerto Rico": return US_STATES.PR;
+                case "Rhode Island": return US_STATES.RI;
+                case "South Carolina": return US_STATES.SC;
+                case "South Dakota": return US_STATES.SD;
+                case "Tennessee": return US_STATES.TN;
+                case "Texas": return US_STATES.TX;
+                case "Utah": return US_STATES.UT;
+                case "Virginia": return US_STATES.VA;
+                case "Virgin Islands": return US_STATES.VI;
+                case "Vermont": return US_STATES.VT;
+                case "Washington": return US_STATES.WA;
+                case "Wisconsin": return US_STATES.WI;
+                case "West Virginia": return US_STATES.WV;
+                case "Wyoming": return US_STATES.WY;
+                default: return US_STATES._NONE;
             }
         }
 

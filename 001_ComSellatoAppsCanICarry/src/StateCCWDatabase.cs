@@ -27,7 +27,7 @@ namespace Com.Sellato.Apps.CanICarry
         }
 
         /// <summary>
-        /// Key is the enum name, case-insensitive, such as "texas". Throws for full names like "New
+        /// Key is the enum name, case-insensitive, such as "tx". Throws for full names like "New
         /// York".
         /// </summary>
         public StateCCWInfo this[string stateStr]

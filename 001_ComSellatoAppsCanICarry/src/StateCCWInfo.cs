@@ -12,9 +12,9 @@ namespace Com.Sellato.Apps.CanICarry
 	public class StateCCWInfo
 	{
 		/// <summary>
-		/// Defaults to ALASKA until a constructor or LoadXmlNode sets the name.
+		/// Defaults to AK until a constructor or LoadXmlNode sets the name.
 		/// </summary>
-		public US_STATES Name = US_STATES.ALASKA;
+		public US_STATES Name = US_STATES.AK;
 
 		public CCW_STATUS CCWStatus = CCW_STATUS.NO_ISSUE;
         public int ResidentCost = 0;

@@ -31,7 +31,7 @@ namespace Com.Sellato.Apps.CanICarry
                 StateCCWInfo sci = null;
 				foreach(US_STATES s in Enum.GetValues(typeof(US_STATES)))
 				{
-					// Every enum value, NO_CCW included, must have an entry in StateCcwInfos, or
+					// Every enum value, _NONE included, must have an entry in StateCcwInfos, or
 					// sci is null and the next line throws.
 					sci = (myCCWData.StateCcwInfos[s] as StateCCWInfo);
 					SetStateCCWStatus(s, sci.CCWStatus);

@@ -59,7 +59,7 @@ namespace Com.Sellato.Apps.CanICarry.Tests
 
 			Console.WriteLine( "Adding Ohio Resident Permit..." );
 			Console.WriteLine( "------------------------------------" );
-			data.SetPermit( US_STATES.OHIO, CCW_PERMIT_TYPE.RESIDENT );
+			data.SetPermit( US_STATES.OH, CCW_PERMIT_TYPE.RESIDENT );
 			Console.WriteLine( data );
 			Console.WriteLine();
 
@@ -67,26 +67,26 @@ namespace Com.Sellato.Apps.CanICarry.Tests
 			Console.WriteLine( "------------------------------------" );
 			// Setting the same permit a second time shows whether a repeat changes the printed
 			// state.
-			data.SetPermit( US_STATES.OHIO, CCW_PERMIT_TYPE.RESIDENT );
+			data.SetPermit( US_STATES.OH, CCW_PERMIT_TYPE.RESIDENT );
 			Console.WriteLine( data );
 			Console.WriteLine();
 
 			Console.WriteLine( "Adding New Hampshire Non-Resident Permit..." );
 			Console.WriteLine( "------------------------------------" );
-			data.SetPermit( US_STATES.NEW_HAMPSHIRE, CCW_PERMIT_TYPE.NON_RESIDENT );
+			data.SetPermit( US_STATES.NH, CCW_PERMIT_TYPE.NON_RESIDENT );
 			Console.WriteLine( data );
 			Console.WriteLine();
 
 			Console.WriteLine( "Adding Florida Non-Resident Permit..." );
 			Console.WriteLine( "------------------------------------" );
-			data.SetPermit( US_STATES.FLORIDA, CCW_PERMIT_TYPE.NON_RESIDENT );
+			data.SetPermit( US_STATES.FL, CCW_PERMIT_TYPE.NON_RESIDENT );
 			Console.WriteLine( data );
 			Console.WriteLine();
 
 			Console.WriteLine( "Removing Florida Non-Resident Permit..." );
 			Console.WriteLine( "------------------------------------" );
 			// Passing NONE is how a permit is removed; there is no separate remove call.
-			data.SetPermit( US_STATES.FLORIDA, CCW_PERMIT_TYPE.NONE );
+			data.SetPermit( US_STATES.FL, CCW_PERMIT_TYPE.NONE );
 			Console.WriteLine( data );
 		}
 

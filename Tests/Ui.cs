@@ -1,0 +1,55 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+// Windows Forms state is per thread, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Com.Sellato.Tests
+{
+    /// <summary>
+    /// Reaches the designer fields and handlers of a form, and closes the dialogs and windows a
+    /// call opens, so that a test runs the program's own paths without a person.
+    /// </summary>
+    static class Ui
+    {
+        const BindingFlags ANY = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
+
+        public static T Get<T>(object o, string field)
+        {
+            return (T) o.GetType().GetField(field, ANY).GetValue(o);
+        }
+
+        public static object Call(object o, string method, params object[] args)
+        {
+            Type type = o as Type ?? o.GetType();
+            return type.GetMethod(method, ANY).Invoke(o is Type ? null : o, args);
+        }
+
+        /// <summary>
+        /// Runs the action while a timer closes every form that it opens; gives, in order, what
+        /// each closed form showed: a message box's caption and text, else describe(form).
+        /// </summary>
+        public static List<string> Closing(Action action, Func<Form, string> describe)
+        {
+            List<string> seen = new List<string>();
+            Timer timer = new Timer();
+            timer.Interval = 200;
+            timer.Tick += delegate
+            {
+                foreach (Form form in new ArrayList(Application.OpenForms))
+                {
+                    FieldInfo text = form.GetType().GetField("msgbox_text", ANY);
+                    seen.Add(text != null ? form.Text + ": " + text.GetValue(form) : describe(form));
+                    form.Close();
+                }
+            };
+            timer.Start();
+            try { action(); } finally { timer.Stop(); }
+            return seen;
+        }
+    }
+}
