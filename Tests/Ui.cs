@@ -36,12 +36,14 @@ namespace Com.Sellato.Tests
         public static List<string> Closing(Action action, Func<Form, string> describe)
         {
             List<string> seen = new List<string>();
+            ArrayList before = new ArrayList(Application.OpenForms);
             Timer timer = new Timer();
             timer.Interval = 200;
             timer.Tick += delegate
             {
                 foreach (Form form in new ArrayList(Application.OpenForms))
                 {
+                    if (before.Contains(form)) continue;
                     FieldInfo text = form.GetType().GetField("msgbox_text", ANY);
                     seen.Add(text != null ? form.Text + ": " + text.GetValue(form) : describe(form));
                     form.Close();
