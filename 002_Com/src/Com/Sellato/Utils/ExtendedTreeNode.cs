@@ -205,7 +205,7 @@ namespace Com.Sellato.Utils
 				if( i + 1 != parsedNames.Length && nodeAndIndex.Index == 0 )
 					nodeAndIndex.Index = 1;
 
-				int elementCountFound = -1;
+				int elementCountFound = 0;
 				bool contents = false;
 
 				foreach( ExtendedTreeNode element in tempWidestAncestor.Nodes )

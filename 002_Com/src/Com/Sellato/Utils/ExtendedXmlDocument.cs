@@ -271,7 +271,7 @@ namespace Com.Sellato.Utils
 						switch( whereClauseNodeName.ToUpper() )
 						{
 							case "NAME":
-								nodeMatchesAllClauses = xmlNode.Name == whereClauseValue;
+								nodeMatchesAllClauses &= xmlNode.Name == whereClauseValue;
 								break;
 
 							default: 

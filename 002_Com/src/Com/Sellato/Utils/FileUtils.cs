@@ -39,7 +39,6 @@ namespace Com.Sellato.Utils
 		public static void ToFileSystem( string path, byte[] data, FileMode fileMode )
 		{
 			FileStream fileStream = new FileStream( path, fileMode );
-			BinaryReader fileReader = new BinaryReader( fileStream );
 
 			try
 			{
@@ -53,7 +52,6 @@ namespace Com.Sellato.Utils
 			}
 			finally
 			{
-				fileReader.Close();
 				fileStream.Close();
 			}
 		}

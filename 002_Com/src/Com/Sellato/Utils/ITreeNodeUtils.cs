@@ -113,7 +113,7 @@ namespace Com.Sellato.Utils
 				if (i+1 != parsedNames.Length && nai.Index == 0)
 					nai.Index = 1;
 
-				int index = -1;
+				int index = 0;
 				bool foundIt = false;
 				foreach (ITreeNode c in node.Children)
 				{

@@ -283,44 +283,43 @@ namespace Com.Sellato.Utils {
 
 				if (StringUtils.MatchesExactly("^colortbl$", t.Data)) {
 					int colorIndex = 0;
+					int red = 0;
+					int green = 0;
+					int blue = 0;
 
 					foreach (Token st in t.Parent.Tokens) {
-						int red = 0;
-						int green = 0;
-						int blue = 0;						
-
 						if (!ReferenceEquals(st, t)) {
 
-							if (StringUtils.MatchesExactly("^red[0-9]+$", t.Data)) {
-								string redText = t.Data.Substring(3);
-								if (redText.Length > 0) {
-									red = short.Parse(redText);
-								}
-							}
-							
-							else if (StringUtils.MatchesExactly("^green[0-9]+$", t.Data)) {
-								string greenText = t.Data.Substring(5);
-								if (greenText.Length > 0) {
-									green = short.Parse(greenText);
-								}
-							}
-							
-							else if (StringUtils.MatchesExactly("^blue[0-9]+$", t.Data)) {
-								string blueText = t.Data.Substring(4);
-								if (blueText.Length > 0) {
-									blue = short.Parse(blueText);
-								}
-							}
-							
 							// After command breaks save off the color.
 
-							else if (t.Type == Token.TYPE.COMMAND_BREAK) {
+							if (st.Type == Token.TYPE.COMMAND_BREAK) {
 								Color newColor = Color.FromArgb(red, green, blue);
 								rtfe.ColorTable[colorIndex] = newColor;
 								colorIndex++;
 								red = 0;
 								green = 0;
 								blue = 0;
+							}
+
+							else if (StringUtils.MatchesExactly("^red[0-9]+$", st.Data)) {
+								string redText = st.Data.Substring(3);
+								if (redText.Length > 0) {
+									red = short.Parse(redText);
+								}
+							}
+							
+							else if (StringUtils.MatchesExactly("^green[0-9]+$", st.Data)) {
+								string greenText = st.Data.Substring(5);
+								if (greenText.Length > 0) {
+									green = short.Parse(greenText);
+								}
+							}
+							
+							else if (StringUtils.MatchesExactly("^blue[0-9]+$", st.Data)) {
+								string blueText = st.Data.Substring(4);
+								if (blueText.Length > 0) {
+									blue = short.Parse(blueText);
+								}
 							}
 						}
 						st.BeenProcessed = true;

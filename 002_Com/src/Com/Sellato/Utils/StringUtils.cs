@@ -561,6 +561,7 @@ namespace Com.Sellato.Utils
 				{
 					// implicit hyphenation *shiver*
 					s = s.Insert(i,"\n");
+					j = 0;
 				}
 				else
 				{
