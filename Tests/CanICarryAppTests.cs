@@ -242,13 +242,19 @@ namespace Com.Sellato.Tests
         }
 
         [Fact]
-        public void Menus_ResetReloadsTheFile_DisclaimerShows_ExitCloses()
+        public void Menus_OpenLoadsAFile_ResetReloadsIt_DisclaimerShows_ExitCloses()
         {
             CanICarryApp app = Open("CicCcwDb.xml");
+            string file = Path.Combine(Path.GetTempPath(), "cic-open.xml");
+            File.WriteAllText(file, File.ReadAllText("CicCcwDb.xml").Replace("<State name=\"OH\" modified=\"2006-04-01\">\n\t\t<CCWStatus>SHALL_ISSUE", "<State name=\"OH\" modified=\"2006-04-01\">\n\t\t<CCWStatus>NO_ISSUE"));
+            Ui.Get<OpenFileDialog>(app, "openFileDialog1").FileName = file;
+            Ui.Closing(() => Menu(app, "m_File_Open"), f => f.Text, true);
+            Assert.Equal("No Issue", Row(app, "Ohio").SubItems[1].Text);
             Space(app, "Florida");
 
             Menu(app, "m_Actions_Reset");
             Assert.Equal("None", Permit(app, "Florida"));
+            Assert.Equal("No Issue", Row(app, "Ohio").SubItems[1].Text);
             Assert.Equal(53, Ui.Get<ListView>(app, "lv_Permits").Items.Count);
             Assert.Equal("Number of Permits (Resident + Non-resident): 0 (0 + 0)", Label(app, "l_NumberPermits"));
 
@@ -266,8 +272,11 @@ namespace Com.Sellato.Tests
 
             string file = Path.Combine(Path.GetTempPath(), "cic-editor.xml");
             File.Copy("CicCcwDb.xml", file, true);
-            CCWDBEditor editor = new CCWDBEditor(file);
+            CCWDBEditor editor = new CCWDBEditor();
             editor.Show();
+            Assert.Empty(Ui.Get<ListBox>(editor, "lb_States").Items);
+            Ui.Get<OpenFileDialog>(editor, "openFileDialog1").FileName = file;
+            Ui.Closing(() => Menu(editor, "m_File_Open"), f => f.Text, true);
             Ui.Get<ListBox>(editor, "lb_States").SelectedItem = "Ohio";
             Ui.Get<ComboBox>(editor, "cb_CCWStatus").SelectedItem = "May Issue (Reasonable)";
             Ui.Get<TextBox>(editor, "tb_ResidentCost").Text = "75";

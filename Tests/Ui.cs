@@ -35,6 +35,14 @@ namespace Com.Sellato.Tests
         /// </summary>
         public static List<string> Closing(Action action, Func<Form, string> describe)
         {
+            return Closing(action, describe, false);
+        }
+
+        /// <summary>
+        /// As Closing, but a form with an accept button, such as a file dialog, is accepted.
+        /// </summary>
+        public static List<string> Closing(Action action, Func<Form, string> describe, bool accept)
+        {
             List<string> seen = new List<string>();
             ArrayList before = new ArrayList(Application.OpenForms);
             Timer timer = new Timer();
@@ -46,7 +54,7 @@ namespace Com.Sellato.Tests
                     if (before.Contains(form)) continue;
                     FieldInfo text = form.GetType().GetField("msgbox_text", ANY);
                     seen.Add(text != null ? form.Text + ": " + text.GetValue(form) : describe(form));
-                    form.Close();
+                    if (accept && form.AcceptButton != null) form.AcceptButton.PerformClick(); else form.Close();
                 }
             };
             timer.Start();

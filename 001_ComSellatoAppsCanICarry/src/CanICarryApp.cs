@@ -89,7 +89,7 @@ namespace Com.Sellato.Apps.CanICarry {
 
         private void InitGUI() {
             // init GUI
-            this.Text = "CanI Carry? v1.5";
+            this.Text = "Can I Carry? v1.5";
 
             // setup list view column comparers?
             ListViewItemComparer comparer = new Com.Sellato.Utils.ListViewItemComparer();
