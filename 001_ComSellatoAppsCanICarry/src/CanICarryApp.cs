@@ -543,7 +543,7 @@ namespace Com.Sellato.Apps.CanICarry {
             // populate permit list
             StateCCWInfo sci;
             foreach(US_STATES state in Enum.GetValues(typeof(US_STATES))) {
-                // NONE is an enum member, not a real state, so it gets no row.
+                // _NONE is an enum member, not a real state, so it gets no row.
                 if(state == US_STATES._NONE) continue;
 
                 sci = (StateCCWInfo) myData.StateCcwInfos[state];
