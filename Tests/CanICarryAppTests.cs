@@ -205,6 +205,13 @@ namespace Com.Sellato.Tests
             Menu(app, "m_StateList_Deselect_ShallIssue");
             Assert.Equal(0, data.NumCCWPermits);
             Assert.Equal(covered, Label(app, "l_StatesCovered"));
+
+            // The empty window, before any database is loaded.
+            app = new CanICarryApp();
+            app.Show();
+            Menu(app, "m_StateList_Select_Unreasonable");
+            Menu(app, "m_StateList_Deselect_Unreasonable");
+            Assert.Equal(0, Ui.Get<CanICarryData>(app, "myData").NumCCWPermits);
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using System.Xml;
 using Com.Sellato.Apps.CanICarry;
 using Xunit;
@@ -48,8 +50,20 @@ namespace Com.Sellato.Tests
             data.LoadXmlFile("CicCcwDb.xml");
             data.SetPermit(US_STATES.OH, CCW_PERMIT_TYPE.RESIDENT);
 
+            // Written under one culture, read under another.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             CanICarryData copy = new CanICarryData();
-            copy.LoadXml(data.ToXmlDocument().OuterXml);
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                string xml = data.ToXmlDocument().OuterXml;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                copy.LoadXml(xml);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
 
             Assert.Equal(new DateTime(2006, 4, 14), copy.DBModificationDate);
             foreach (US_STATES state in Enum.GetValues(typeof(US_STATES)))
@@ -102,6 +116,9 @@ namespace Com.Sellato.Tests
 
             Assert.Equal(0, data.SetPermit(US_STATES.IL, CCW_PERMIT_TYPE.RESIDENT));
             Assert.Equal(0, data.SetPermit(US_STATES.OH, CCW_PERMIT_TYPE.NON_RESIDENT));
+            // Texas is not in the database.
+            Assert.Equal(0, data.SetPermit(US_STATES.TX, CCW_PERMIT_TYPE.RESIDENT));
+            Assert.Equal(0, data.PreviewSetPermit(US_STATES.TX, CCW_PERMIT_TYPE.RESIDENT));
 
             Assert.Equal(CCW_PERMIT_TYPE.NONE, data.Permits[US_STATES.IL]);
             Assert.Equal(CCW_PERMIT_TYPE.NONE, data.Permits[US_STATES.OH]);

@@ -863,7 +863,9 @@ namespace Com.Sellato.Apps.CanICarry {
                 sci = (StateCCWInfo)myData.StateCcwInfos[state];
                 // Selecting relies on CCWStatus values being ordered. Each wider menu choice
                 // lowers the threshold, so it covers the states of the narrower choices and more.
-                if(sci.NonResidentPermit && sci.CCWStatus >= CCW_STATUS.SHALL_ISSUE) {
+                // A state with no entry (before a database is loaded, or one the file omits) is
+                // skipped.
+                if(sci != null && sci.NonResidentPermit && sci.CCWStatus >= CCW_STATUS.SHALL_ISSUE) {
                     // Only states that offer non-resident permits are set. Permits already held
                     // elsewhere are left unchanged.
                     setPermit(sci.Name, CCW_PERMIT_TYPE.NON_RESIDENT);
@@ -875,7 +877,7 @@ namespace Com.Sellato.Apps.CanICarry {
             StateCCWInfo sci;
             foreach(US_STATES state in Enum.GetValues(typeof(US_STATES))) {
                 sci = (StateCCWInfo)myData.StateCcwInfos[state];
-                if(sci.NonResidentPermit && sci.CCWStatus >= CCW_STATUS.MAY_ISSUE_REASONABLE) {
+                if(sci != null && sci.NonResidentPermit && sci.CCWStatus >= CCW_STATUS.MAY_ISSUE_REASONABLE) {
                     setPermit(sci.Name, CCW_PERMIT_TYPE.NON_RESIDENT);
                 }
             }        
@@ -885,7 +887,7 @@ namespace Com.Sellato.Apps.CanICarry {
             StateCCWInfo sci;
             foreach(US_STATES state in Enum.GetValues(typeof(US_STATES))) {
                 sci = (StateCCWInfo)myData.StateCcwInfos[state];
-                if(sci.NonResidentPermit && sci.CCWStatus >= CCW_STATUS.MAY_ISSUE_UNREASONABLE) {
+                if(sci != null && sci.NonResidentPermit && sci.CCWStatus >= CCW_STATUS.MAY_ISSUE_UNREASONABLE) {
                     setPermit(sci.Name, CCW_PERMIT_TYPE.NON_RESIDENT);
                 }
             }        
@@ -897,7 +899,7 @@ namespace Com.Sellato.Apps.CanICarry {
                 sci = (StateCCWInfo)myData.StateCcwInfos[state];
                 // Deselecting uses the same order in reverse: each wider choice raises the upper
                 // bound, until the last one clears every non-resident-eligible state.
-                if(sci.NonResidentPermit && sci.CCWStatus <= CCW_STATUS.MAY_ISSUE_UNREASONABLE) {
+                if(sci != null && sci.NonResidentPermit && sci.CCWStatus <= CCW_STATUS.MAY_ISSUE_UNREASONABLE) {
                     // Resident permits in these states are also set to NONE, because the test
                     // looks only at NonResidentPermit and status.
                     setPermit(sci.Name, CCW_PERMIT_TYPE.NONE);
@@ -909,7 +911,7 @@ namespace Com.Sellato.Apps.CanICarry {
             StateCCWInfo sci;
             foreach(US_STATES state in Enum.GetValues(typeof(US_STATES))) {
                 sci = (StateCCWInfo)myData.StateCcwInfos[state];
-                if(sci.NonResidentPermit && sci.CCWStatus <= CCW_STATUS.MAY_ISSUE_REASONABLE) {
+                if(sci != null && sci.NonResidentPermit && sci.CCWStatus <= CCW_STATUS.MAY_ISSUE_REASONABLE) {
                     setPermit(sci.Name, CCW_PERMIT_TYPE.NONE);
                 }
             }        
@@ -919,7 +921,7 @@ namespace Com.Sellato.Apps.CanICarry {
             StateCCWInfo sci;
             foreach(US_STATES state in Enum.GetValues(typeof(US_STATES))) {
                 sci = (StateCCWInfo)myData.StateCcwInfos[state];
-                if(sci.NonResidentPermit && sci.CCWStatus <= CCW_STATUS.SHALL_ISSUE) {
+                if(sci != null && sci.NonResidentPermit && sci.CCWStatus <= CCW_STATUS.SHALL_ISSUE) {
                     setPermit(sci.Name, CCW_PERMIT_TYPE.NONE);
                 }
             }        

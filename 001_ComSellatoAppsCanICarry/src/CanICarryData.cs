@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -128,8 +129,8 @@ namespace Com.Sellato.Apps.CanICarry {
 			}
 
 			// A non-resident permit is refused for a state that does not issue one. Any permit is
-			// refused for a state that issues none.
-			if(myState.CCWStatus == CCW_STATUS.NO_ISSUE || 
+			// refused for a state that issues none, or that the loaded database omits.
+			if(myState == null || myState.CCWStatus == CCW_STATUS.NO_ISSUE || 
 			   (permitType == CCW_PERMIT_TYPE.NON_RESIDENT && !myState.NonResidentPermit)) {
 				return numCoveredStates;
 			}
@@ -345,10 +346,9 @@ namespace Com.Sellato.Apps.CanICarry {
 			// element. A "modified" attribute on any node before or at that element sets the date.
 			foreach(XmlNode xmlNode in xd.ChildNodes) {
 				if(StringUtils.NotNullOrEmpty(XmlUtils.GetXmlNodeAttribute(xmlNode, "modified"))) {
-					// Parsed with the current culture. This matches ToXmlDocument, which writes
-					// the date with DateTime.ToString, so a file may not load under a different
-					// culture.
-					DBModificationDate = DateTime.Parse(XmlUtils.GetXmlNodeAttribute(xmlNode, "modified"));
+					// Parsed with the invariant culture, as ToXmlDocument writes it, so a file
+					// loads the same under any culture.
+					DBModificationDate = DateTime.Parse(XmlUtils.GetXmlNodeAttribute(xmlNode, "modified"), CultureInfo.InvariantCulture);
 				}
 				if(xmlNode.LocalName == "StateCCWInfos") {
 
@@ -370,7 +370,7 @@ namespace Com.Sellato.Apps.CanICarry {
 			// Add the StateCCWInfos element and its attributes
 
 			XmlNode xn = xd.CreateElement("StateCCWInfos"); xd.AppendChild(xn);
-			XmlUtils.SetXmlNodeAttribute(xn, "modified", DBModificationDate.ToString());
+			XmlUtils.SetXmlNodeAttribute(xn, "modified", DBModificationDate.ToString(CultureInfo.InvariantCulture));
 
 			// Add the StateCCWInfo elements in the StateCCWInfos element
 

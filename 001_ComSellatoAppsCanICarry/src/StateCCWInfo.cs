@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Xml;
 
 using Com.Sellato.Utils;
@@ -52,7 +53,7 @@ namespace Com.Sellato.Apps.CanICarry
         {
             XmlNode root = xd.CreateElement(XML.TAG.STATE);
             XmlUtils.SetXmlNodeAttribute(root, XML.ATTR.NAME, this.Name.ToString());
-            XmlUtils.SetXmlNodeAttribute(root, XML.ATTR.MODIFIED, this.LastUpdated.ToString());
+            XmlUtils.SetXmlNodeAttribute(root, XML.ATTR.MODIFIED, this.LastUpdated.ToString(CultureInfo.InvariantCulture));
             
             XmlUtils.SetChildValue(root, XML.TAG.CCW_STATUS, this.CCWStatus.ToString());
             XmlUtils.SetChildValue(root, XML.TAG.RESIDENT_COST, this.ResidentCost.ToString());
@@ -82,7 +83,7 @@ namespace Com.Sellato.Apps.CanICarry
         public void LoadXmlNode(XmlNode node)
         {
             this.Name = (US_STATES) Enum.Parse(typeof(US_STATES), XmlUtils.GetXmlNodeAttribute(node, XML.ATTR.NAME), true);
-            this.LastUpdated = DateTime.Parse(XmlUtils.GetXmlNodeAttribute(node, XML.ATTR.MODIFIED));
+            this.LastUpdated = DateTime.Parse(XmlUtils.GetXmlNodeAttribute(node, XML.ATTR.MODIFIED), CultureInfo.InvariantCulture);
 
             this.CCWStatus = (CCW_STATUS) Enum.Parse(typeof(CCW_STATUS), XmlUtils.GetChildValue(node, XML.TAG.CCW_STATUS), true);
             this.ResidentCost = int.Parse(XmlUtils.GetChildValue(node, XML.TAG.RESIDENT_COST));
