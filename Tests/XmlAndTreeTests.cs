@@ -97,11 +97,15 @@ namespace Com.Sellato.Tests
             doc.LoadXml(TREE);
 
             Assert.Same(doc.GetFirstNode("r/a/c"), doc.CreateNodeAt("r/a/c[1]"));
+            Assert.Same(doc.GetFirstNode("r/a/c"), doc.CreateNodeAt("r/a/c"));
+            Assert.Single(doc.GetNode("r/a/c"));
             doc.CreateNodeAt("r/a[2]/e/f");
             Assert.NotNull(doc.GetFirstNode("r/a[2]/e/f"));
             // An index past the existing siblings cannot be made, and nothing is left behind.
-            doc.CreateNodeAt("r/g/h[3]/i");
+            Assert.Null(doc.CreateNodeAt("r/g/h[3]/i"));
             Assert.Null(doc.GetNode("r/g"));
+            doc.SetNodeValue("r/a[3]/b", "lost");
+            Assert.Equal("one", doc.GetNodeValue("r/a/b"));
 
             Hashtable attributes = new Hashtable();
             attributes["lang"] = "en";
@@ -112,6 +116,7 @@ namespace Com.Sellato.Tests
             Assert.Equal("new", doc.GetNodeValue("r/n"));
 
             Assert.True(doc.RemoveNode("r/a/b"));
+            Assert.False(doc.RemoveNode("r/x"));
             Assert.Equal("three", Names(doc.GetNode("r/a[2]/b")));
             Assert.Null(doc.GetNode("r/a/b"));
             Assert.Contains("\t<n>new</n>", doc.ToString());
@@ -242,6 +247,11 @@ namespace Com.Sellato.Tests
             SelectHolding("alt", tree, one);
             Assert.Equal(new object[] { three }, new ArrayList(tree.SelectedNodes).ToArray());
             Assert.Equal(tree.BackColor, one.BackColor);
+            // After Alt there is no range anchor: Ctrl selects the node alone and anchors there.
+            SelectHolding("ctrl", tree, two);
+            Assert.Equal(new object[] { two }, new ArrayList(tree.SelectedNodes).ToArray());
+            SelectHolding("ctrl", tree, three);
+            Assert.Equal(new object[] { two, three }, new ArrayList(tree.SelectedNodes).ToArray());
 
             tree.SelectedNode = one;
             SelectHolding("ctrl", tree, three);
@@ -254,6 +264,11 @@ namespace Com.Sellato.Tests
             tree.SelectedNodes = null;
             Assert.Empty(tree.SelectedNodes);
             Assert.Equal(tree.BackColor, two.BackColor);
+
+            TreeNode top = tree.Nodes.Add("q");
+            tree.SelectedNode = parent;
+            SelectHolding("ctrl", tree, top);
+            Assert.Equal(new object[] { parent, top }, new ArrayList(tree.SelectedNodes).ToArray());
             form.Close();
         }
     }

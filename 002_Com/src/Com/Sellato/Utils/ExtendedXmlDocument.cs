@@ -382,8 +382,9 @@ namespace Com.Sellato.Utils
 					if( nodeAndIndex.Name == element.Name )
 						elementCountFound ++;
 
+					// With no index on the last name, the first node of that name is the one.
 					if( nodeAndIndex.Name == element.Name 
-						&& nodeAndIndex.Index == elementCountFound )
+						&& ( nodeAndIndex.Index == elementCountFound || nodeAndIndex.Index == 0 ) )
 					{
 						// recurse using found ancestor
 						tempWidestAncestor = element;
@@ -433,7 +434,8 @@ namespace Com.Sellato.Utils
 				firstChildCreated.ParentNode.RemoveChild( firstChildCreated );
 			}
 			
-			return tempWidestAncestor;
+			// A path that cannot be made gives no node, not the ancestor where it stopped.
+			return NO_MORE_NODES ? null : tempWidestAncestor;
 		}
 
 		/// <summary>
@@ -465,6 +467,10 @@ namespace Com.Sellato.Utils
 
 		public static bool		RemoveNodes( XmlNode[] nodes )
 		{
+			// A path that matches nothing removes nothing.
+			if( nodes == null )
+				return false;
+
 			bool success = true;
 			foreach( XmlNode node in nodes )
 			{

@@ -243,14 +243,18 @@ namespace System.Windows.Forms
 					}
 				} else if (!altKey && ctrlKey != false) {
 					if (m_firstNode == null) {
-						// Control with no anchor acts like a plain select and sets the anchor
-						// through OnAfterSelect.
+						// Control with no anchor acts like a plain select. The node is already
+						// the base selection, so no second AfterSelect comes: it is added and
+						// made the anchor here.
 						this.SelectedNode = e.Node;
+						m_firstNode = e.Node;
+						m_coll.Add(e.Node);
+						paintSelectedNode(e.Node);
 					} else {
 						m_lastNode = e.Node;
-						// Nodes from the same parent 
-						if (m_firstNode.Parent != null) {
-							TreeNode iParentNode = m_firstNode.Parent;
+						// Nodes from the same parent, or top-level nodes of the tree
+						if (m_firstNode.TreeView != null) {
+							TreeNodeCollection iSiblings = (m_firstNode.Parent != null) ? m_firstNode.Parent.Nodes : this.Nodes;
 							int FirstIndex = m_firstNode.Index;
 							int LastIndex = m_lastNode.Index;
 							// The indexes are swapped so that selecting upward fills the same
@@ -261,7 +265,7 @@ namespace System.Windows.Forms
 								LastIndex = t;
 							}
 							for (int iChildIndex = FirstIndex; iChildIndex <= LastIndex; iChildIndex++) {
-								TreeNode iChildNode = iParentNode.Nodes[iChildIndex];
+								TreeNode iChildNode = iSiblings[iChildIndex];
 								if (!m_coll.Contains(iChildNode)) {
 									m_coll.Add(iChildNode);
 								}
