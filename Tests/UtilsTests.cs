@@ -169,13 +169,26 @@ namespace Com.Sellato.Tests
             string[] spans = html.Split(new[] { "</span>" }, StringSplitOptions.None);
 
             Assert.Equal(5, spans.Length);
-            Assert.StartsWith("<span style=\"{font: Arial; font-family: Arial, Helvetica; font-size: 20px; color: #FF0000; ", spans[0]);
-            Assert.EndsWith("font-weight: normal; font-style: normal; text-align: left; }\">red", spans[0]);
+            Assert.StartsWith("<span style=\"font: Arial; font-family: Arial, Helvetica; font-size: 10pt; color: #FF0000; ", spans[0]);
+            Assert.EndsWith("font-weight: normal; font-style: normal; text-align: left; \">red", spans[0]);
             Assert.Contains("color: #0000AB; ", spans[1]);
-            Assert.EndsWith("text-decoration: none; font-weight: bold; font-style: normal; text-align: left; }\">blue bold", spans[1]);
-            Assert.EndsWith("font-weight: normal; font-style: italic; text-align: left; }\">italic", spans[2]);
-            Assert.EndsWith("text-decoration: underline; font-weight: normal; font-style: normal; text-align: left; }\">under", spans[3]);
+            Assert.EndsWith("text-decoration: none; font-weight: bold; font-style: normal; text-align: left; \">blue bold", spans[1]);
+            Assert.EndsWith("font-weight: normal; font-style: italic; text-align: left; \">italic", spans[2]);
+            Assert.EndsWith("text-decoration: underline; font-weight: normal; font-style: normal; text-align: left; \">under", spans[3]);
             Assert.Equal("<br/>", spans[4]);
+
+            // The first style is the default; a group's formatting ends with it; \qr aligns its
+            // paragraph and \pard brings the default back.
+            spans = RtfUtils.ConvertToHtml("{\\rtf1{\\stylesheet{\\qc\\b Normal;}{\\qr heading;}}{\\i one}\\qr two\\par\\pard three}").Split(new[] { "</span>" }, StringSplitOptions.None);
+            Assert.EndsWith("font-weight: bold; font-style: italic; text-align: center; \">one", spans[0]);
+            Assert.EndsWith("font-weight: bold; font-style: normal; text-align: right; \">two", spans[1]);
+            Assert.EndsWith("text-align: center; \">three", spans[2]);
+
+            // Escaped braces and backslashes are text; an unknown font, or \plain with no font
+            // table, leaves the font as it is.
+            Assert.Equal("a{b}c\\d", System.Text.RegularExpressions.Regex.Replace(RtfUtils.ConvertToHtml("{\\rtf1 a\\{b\\}c\\\\d}"), "<[^>]+>", ""));
+            Assert.EndsWith("\">x</span>", RtfUtils.ConvertToHtml("{\\rtf1\\f1 x}"));
+            Assert.EndsWith("\">y</span>", RtfUtils.ConvertToHtml("{\\rtf1\\plain y}"));
 
             RtfUtils.Token root = RtfUtils.Tokenize("{\\b bold;}");
             RtfUtils.Token group = (RtfUtils.Token) root.Tokens[0];

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Collections;
 using System.Drawing;
+using System.Globalization;
 
 namespace Com.Sellato.Utils {
 	/// <summary>
@@ -49,6 +50,14 @@ namespace Com.Sellato.Utils {
 				// If this is a command then
 				if (c == COMMAND_BEGIN) {
 					i++;
+					// An escaped brace or backslash is the character itself, as text.
+					if (rtfText[i] == STACK_BEGIN || rtfText[i] == STACK_END || rtfText[i] == COMMAND_BEGIN) {
+						Token literal = new Token(Token.TYPE.TEXT);
+						literal.Data = rtfText[i].ToString();
+						current.AddToken(literal);
+						i++;
+						continue;
+					}
 					int commandEndIndex = i;
 					while (rtfText[commandEndIndex] != STACK_BEGIN
 						&& rtfText[commandEndIndex] != STACK_END
@@ -140,11 +149,14 @@ namespace Com.Sellato.Utils {
 				return;
 			}
 
-			// If this is a stack, keep processing down the tree.
+			// If this is a stack, keep processing down the tree. Formatting set inside a group
+			// ends with the group.
 			if (t.Type == Token.TYPE.STACK) {
+				rtfe.OuterStyles.Push(rtfe.HtmlStyle.Copy());
 				foreach (Token st in t.Tokens) {
 					ConvertToHtmlHelper(rtfe, output, st);
 				}
+				rtfe.HtmlStyle = (HtmlStyle) rtfe.OuterStyles.Pop();
 				t.BeenProcessed = true;
 				return;
 			}
@@ -334,14 +346,15 @@ namespace Com.Sellato.Utils {
 				if (StringUtils.MatchesExactly("^stylesheet$", t.Data)) {
 					int styleNum = 0;
 					foreach (Token st in t.Parent.Tokens) {
-						if (!ReferenceEquals(st, t)) {
+						// Each style is a group of its own, numbered in order from 0.
+						if (!ReferenceEquals(st, t) && st.Type == Token.TYPE.STACK) {
 							StylesheetInfo ssi = new StylesheetInfo();
 
 							foreach (Token ds in st.Tokens) {
 								if (ds.Type == Token.TYPE.COMMAND) {
 									// \fs{fontsize}             - size of a font, in halfpoints
 									if (StringUtils.MatchesExactly("^fs[0-9]+$", ds.Data)) {
-										ssi.FontSize = ds.Data.Substring(2);
+										ssi.FontSize = (int.Parse(ds.Data.Substring(2)) / 2.0).ToString(CultureInfo.InvariantCulture) + "pt";
 									}
 									// \snext{integer}	         - next {0-9}style number
 									else if (StringUtils.MatchesExactly("^snext[0-9]+$", ds.Data)) {
@@ -435,7 +448,11 @@ namespace Com.Sellato.Utils {
 								rtfe.HtmlStyle.Italic = ssi.Italic;
 								rtfe.HtmlStyle.Underline = ssi.Underline;
 								rtfe.HtmlStyle.Align = ssi.Align;
+								// The default style outlasts the stylesheet's group.
+								rtfe.OuterStyles.Pop();
+								rtfe.OuterStyles.Push(rtfe.HtmlStyle.Copy());
 							}
+							styleNum++;
 						}
 
 						st.BeenProcessed = true;
@@ -460,6 +477,7 @@ namespace Com.Sellato.Utils {
 
 				// \pard             - Restores the paragraph defaults.
 				if (StringUtils.MatchesExactly("^pard$", t.Data)) {
+					rtfe.HtmlStyle.Align = (rtfe.StylesheetTable[0] != null) ? ((StylesheetInfo)rtfe.StylesheetTable[0]).Align : "left";
 					t.BeenProcessed = true;
 					return;
 				}
@@ -517,7 +535,8 @@ namespace Com.Sellato.Utils {
 				// \f{number}      - current fontnumber
 				if (StringUtils.MatchesExactly("^f[0-9]+$", t.Data)) {
 					string fs = t.Data.Substring(1);
-					if (fs.Length > 0) {
+					// A font number missing from the font table leaves the font as it is.
+					if (fs.Length > 0 && rtfe.FontTable.Contains(int.Parse(fs))) {
 						FontInfo fti = (FontInfo)rtfe.FontTable[int.Parse(fs)];
 						rtfe.HtmlStyle.FontInfo.Name = fti.Name;
 						rtfe.HtmlStyle.FontInfo.Family = fti.Family;
@@ -530,9 +549,12 @@ namespace Com.Sellato.Utils {
 				// \plain          - force reset
 				if (StringUtils.MatchesExactly("^plain$", t.Data)) {
 					FontInfo fti = (FontInfo) rtfe.FontTable[0];
-					rtfe.HtmlStyle.FontInfo.Name = fti.Name;
-					rtfe.HtmlStyle.FontInfo.Family = fti.Family;
-					rtfe.HtmlStyle.FontInfo.CharSet = fti.CharSet;
+					// Without a font 0 in the font table the font stays as it is.
+					if (fti != null) {
+						rtfe.HtmlStyle.FontInfo.Name = fti.Name;
+						rtfe.HtmlStyle.FontInfo.Family = fti.Family;
+						rtfe.HtmlStyle.FontInfo.CharSet = fti.CharSet;
+					}
 					t.BeenProcessed = true;
 					return;
 				}
@@ -541,7 +563,7 @@ namespace Com.Sellato.Utils {
 				if (StringUtils.MatchesExactly("^fs[0-9]+$", t.Data)) {
 					string fs = t.Data.Substring(2);
 					if (fs.Length > 0) {
-						rtfe.HtmlStyle.FontSize = fs + "px";
+						rtfe.HtmlStyle.FontSize = (int.Parse(fs) / 2.0).ToString(CultureInfo.InvariantCulture) + "pt";
 					}
 					t.BeenProcessed = true;
 					return;
@@ -595,8 +617,6 @@ namespace Com.Sellato.Utils {
 
 				StringBuilder style = new StringBuilder();
 
-				style.Append("{");
-
 				if (rtfe.HtmlStyle.FontInfo.Name.Length > 0) {
 					style.AppendFormat("font: {0}", rtfe.HtmlStyle.FontInfo.Name);
 					if (rtfe.HtmlStyle.FontInfo.Name[rtfe.HtmlStyle.FontInfo.Name.Length - 1] != ';') {
@@ -628,12 +648,8 @@ namespace Com.Sellato.Utils {
 				style.AppendFormat("font-weight: {0}; ", rtfe.HtmlStyle.Bold ? "bold" : "normal");
 				style.AppendFormat("font-style: {0}; ", rtfe.HtmlStyle.Italic ? "italic" : "normal");
 
-				string align = "left";
-				if ((StylesheetInfo)rtfe.StylesheetTable[0] != null) {
-					align = ((StylesheetInfo)rtfe.StylesheetTable[0]).Align;
-				}
+				string align = rtfe.HtmlStyle.Align;
 				style.AppendFormat("text-align: {0}; ", align);
-				style.Append("}");
 
 				output.AppendFormat("<span style=\"{0}\">{1}</span>", HtmlEncode(style.ToString()), HtmlEncode(t.Data));
 				
@@ -807,6 +823,16 @@ namespace Com.Sellato.Utils {
 			public bool Bold = false;
 			public bool Italic = false;
 			public string Align = "left";
+
+			/// <summary>A copy with its own FontInfo, kept while a group changes the style.</summary>
+			public HtmlStyle Copy() {
+				HtmlStyle copy = (HtmlStyle) MemberwiseClone();
+				copy.FontInfo = new FontInfo();
+				copy.FontInfo.Name = FontInfo.Name;
+				copy.FontInfo.Family = FontInfo.Family;
+				copy.FontInfo.CharSet = FontInfo.CharSet;
+				return copy;
+			}
 		}
 
 		private class FontInfo {
@@ -846,6 +872,7 @@ namespace Com.Sellato.Utils {
 			public IDictionary FontTable = new Hashtable();
 			public IDictionary ColorTable = new Hashtable();
 			public IDictionary StylesheetTable = new Hashtable();
+			public Stack OuterStyles = new Stack();
 		}
 
 		#endregion
