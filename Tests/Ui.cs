@@ -23,6 +23,19 @@ namespace Com.Sellato.Tests
             return (T) o.GetType().GetField(field, ANY).GetValue(o);
         }
 
+        /// <summary>
+        /// Runs xdotool on the test display, then lets the windows handle what it did.
+        /// </summary>
+        public static void Xdotool(string args)
+        {
+            System.Diagnostics.Process.Start("xdotool", args).WaitForExit();
+            for (int i = 0; i < 20; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
         public static object Call(object o, string method, params object[] args)
         {
             Type type = o as Type ?? o.GetType();

@@ -39,6 +39,23 @@ namespace Com.Sellato.Tests
                 Assert.Equal(state, map[state].State);
             }
             Assert.Null(map[US_STATES._NONE].Control.Parent);
+
+            // A person pointing at the state sees its tooltip, and it stays up.
+            Form form = new Form();
+            form.Controls.Add(map);
+            form.Show();
+            Ui.Xdotool("windowfocus --sync " + form.Handle.ToInt64());
+            form.Activate();
+            Point label = texas.Control.PointToScreen(new Point(texas.Control.Width / 2, texas.Control.Height / 2));
+            Ui.Xdotool("mousemove 0 0");
+            Ui.Xdotool("mousemove " + label.X + " " + label.Y);
+            for (int i = 0; i < 150; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            Assert.True(Ui.Get<Control>(Ui.Get<ToolTip>(map, "toolTip1"), "tooltip_window").Visible);
+            form.Close();
         }
 
         [Fact]

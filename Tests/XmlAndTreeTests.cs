@@ -211,20 +211,10 @@ namespace Com.Sellato.Tests
         /// </summary>
         static void SelectHolding(string key, TreeViewMS tree, TreeNode node)
         {
-            Xdotool("windowfocus --sync " + tree.FindForm().Handle.ToInt64());
-            Xdotool("keydown " + key);
+            Ui.Xdotool("windowfocus --sync " + tree.FindForm().Handle.ToInt64());
+            Ui.Xdotool("keydown " + key);
             ((TreeView) tree).SelectedNode = node;
-            Xdotool("keyup " + key);
-        }
-
-        static void Xdotool(string args)
-        {
-            System.Diagnostics.Process.Start("xdotool", args).WaitForExit();
-            for (int i = 0; i < 20; i++)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
-            }
+            Ui.Xdotool("keyup " + key);
         }
 
         [Fact]

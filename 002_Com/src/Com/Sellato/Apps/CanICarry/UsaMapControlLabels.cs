@@ -693,7 +693,7 @@ namespace Com.Sellato.Apps.CanICarry {
 			// 
 			// toolTip1
 			// 
-			this.toolTip1.AutoPopDelay = 0;
+			this.toolTip1.AutoPopDelay = 5000;
 			this.toolTip1.InitialDelay = 500;
 			this.toolTip1.ReshowDelay = 100;
 			// 
