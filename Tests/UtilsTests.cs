@@ -66,6 +66,11 @@ namespace Com.Sellato.Tests
             Assert.Equal(new[] { SV.NOT_EMPTY, SV.BEGIN_ALPHA }, StringUtils.ValidateString(null, SV.NOT_EMPTY, SV.INTEGER, SV.BEGIN_ALPHA));
             Assert.Equal(new[] { SV.NOT_ZERO, SV.NOT_ZERO }, StringUtils.ValidateString("0", SV.NOT_ZERO, SV.POSITIVE_INTEGER, SV.NOT_ZERO));
             Assert.Equal(new[] { SV.ALPHANUMERIC, SV.INTEGER }, StringUtils.ValidateString("1.5", SV.DECIMAL, SV.ALPHANUMERIC, SV.INTEGER));
+            foreach (string notANumber in new[] { "1.2.3", ".", "-" })
+            {
+                Assert.Equal(new[] { SV.DECIMAL }, StringUtils.ValidateString(notANumber, SV.DECIMAL));
+            }
+            Assert.Equal(new[] { SV.POSITIVE_INTEGER, SV.INTEGER }, StringUtils.ValidateString("+", SV.POSITIVE_INTEGER, SV.INTEGER));
         }
 
         [Fact]
@@ -282,6 +287,8 @@ namespace Com.Sellato.Tests
             Assert.True(IListUtils.DeepCompare(new ArrayList { "a", 1 }, new object[] { "a", 1 }));
             Assert.False(IListUtils.DeepCompare(new ArrayList { "a", 1 }, new object[] { "a", 2 }));
             Assert.False(IListUtils.DeepCompare(new ArrayList { "a" }, new object[] { "a", 1 }));
+            Assert.True(IListUtils.DeepCompare(new ArrayList { null, 1 }, new object[] { null, 1 }));
+            Assert.False(IListUtils.DeepCompare(new ArrayList { null }, new object[] { "a" }));
         }
 
         [Fact]

@@ -76,9 +76,14 @@ namespace Com.Sellato.Utils
 			//	e.g. text =  "hello" (5 length)
 			//		encrypted text = "UMVXeq9OdD8KsP83ulM97g==" (length 24)
 			//
-			//  We create a bigger array and then trim to the correct byte size.
+			//  We create a bigger array and then trim to the correct byte size. A read may give
+			//  only part of the text, so reading goes on until the stream ends.
 			byte[] decryptedTextBytes = new byte[encryptedTextBytes.Length];
-			int decryptedTextBytesCount = decryptCryptoStream.Read(decryptedTextBytes, 0, decryptedTextBytes.Length);
+			int decryptedTextBytesCount = 0;
+			int readCount;
+			while((readCount = decryptCryptoStream.Read(decryptedTextBytes, decryptedTextBytesCount, decryptedTextBytes.Length - decryptedTextBytesCount)) > 0) {
+				decryptedTextBytesCount += readCount;
+			}
 
 			decryptMemoryStream.Close();
 			decryptCryptoStream.Close();

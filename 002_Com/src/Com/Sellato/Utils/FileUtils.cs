@@ -317,6 +317,9 @@ namespace Com.Sellato.Utils
 			int startAt = root.FullName.Length;
 			if( startAt < path.Length && path[ startAt ] == Path.DirectorySeparatorChar )
 				startAt ++;
+			// A sibling folder whose name only begins with the root's name is not under root.
+			else if( startAt < path.Length && path[ startAt - 1 ] != Path.DirectorySeparatorChar )
+				return path;
 
 			return path.Substring( startAt );
 		}

@@ -39,7 +39,8 @@ namespace Com.Sellato.Utils
 
 			for( int i = 0; i < list1.Count; i++ )
 			{
-				if( !list1[i].Equals( list2[i] ) )
+				// object.Equals lets a null element compare too.
+				if( !object.Equals( list1[i], list2[i] ) )
 				{
 					return false;
 				}

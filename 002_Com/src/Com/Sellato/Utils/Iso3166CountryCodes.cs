@@ -27,8 +27,10 @@ namespace Com.Sellato.Utils
     
     /// <summary>
     /// Builds the list and the four indexes once. Later calls return at the first check, so the
-    /// whole table costs one build per process.
+    /// whole table costs one build per process. Calls are synchronized, so a second thread waits
+    /// until the maps are built.
     /// </summary>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
     private static void _init() {
       // countryCodes is assigned on the next line, before any maps exist. The maps are only filled
       // at the end of this method, so this check alone decides whether the work is redone.

@@ -12,11 +12,11 @@ namespace Com.Sellato.Utils
 	public class Iso639LanguageCodes
 	{
 		/// <summary>Initializes lookup tables</summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		private static void _init()
 		{
-			// The null check on the list is the only guard, so two threads calling in at once can
-			// both build the tables; the maps are assigned after the list, so a caller can see the
-			// list set while the maps are still null.
+			// Calls are synchronized, so a second thread waits here until the list and the maps
+			// are all built, and the tables are built once.
 			if (languageCodes != null) return;
 
 			languageCodes = new ArrayList();

@@ -8,8 +8,8 @@ namespace Com.Sellato.Utils
 		{
 		}
 		/// <summary>
-		/// The base constructor already copies c, and this loop's base.Add calls append it a second
-		/// time, so the list starts with every element twice.
+		/// The base constructor copies c through AddRange, which this class overrides to do
+		/// nothing, so this loop's base.Add calls put each element in once.
 		/// </summary>
 		public ProtectedArrayList(System.Collections.ICollection c) : base(c)
 		{

@@ -17,6 +17,9 @@ namespace Com.Sellato.Utils
 		/// </summary>
 		private StringUtils() {}
 
+		/// <summary>The generator behind RandomString, seeded once.</summary>
+		private static readonly Random rand = new Random();
+
 		#region String Validation
 		/// <summary>
 		/// Each value names one check for ValidateString, and a failed check is returned as this
@@ -102,14 +105,14 @@ namespace Com.Sellato.Utils
 		/// <returns>A randomized string</returns>
 		public static string RandomString(string charlist, int length) {
 			StringBuilder sb = new StringBuilder(length);
-			// A new Random is created on every call, and it is seeded from the clock. Calls made
-			// very close together can therefore return the same string.
-			Random rand = new Random();
-			
-			for(int i=0; i<length; i++) {
-				// An empty charlist throws when length is above zero. A zero or negative length
-				// returns an empty string.
-				sb.Append(charlist[ rand.Next(charlist.Length) ].ToString());
+			// One generator, seeded once, serves every call, so calls made very close together
+			// still differ. Random is not thread-safe, hence the lock.
+			lock(rand) {
+				for(int i=0; i<length; i++) {
+					// An empty charlist throws when length is above zero. A zero or negative length
+					// returns an empty string.
+					sb.Append(charlist[ rand.Next(charlist.Length) ].ToString());
+				}
 			}
 
 			return sb.ToString();
@@ -302,20 +305,20 @@ namespace Com.Sellato.Utils
 						}
 						break;
 					case STRING_VALIDATION.POSITIVE_INTEGER:
-						// Must be a positive integer
-						if(!MatchesExactly(@"^\+?[0-9]*$", fieldText)) {
+						// Must be a positive integer (empty passes; NOT_EMPTY checks that)
+						if(!MatchesExactly(@"^(\+?[0-9]+)?$", fieldText)) {
 							errors.Add(STRING_VALIDATION.POSITIVE_INTEGER);
 						}
 						break;
 					case STRING_VALIDATION.INTEGER:
 						// Must be an integer
-						if(!MatchesExactly(@"^[\+-]?[0-9]*$", fieldText)) {
+						if(!MatchesExactly(@"^([\+-]?[0-9]+)?$", fieldText)) {
 							errors.Add(STRING_VALIDATION.INTEGER);
 						}
 						break;
 					case STRING_VALIDATION.DECIMAL:
-						// Must be a decimal
-						if(!MatchesExactly(@"^[\+-]?[0-9\.]*$", fieldText)) {
+						// Must be a decimal: digits with at most one dot
+						if(!MatchesExactly(@"^([\+-]?([0-9]+\.?[0-9]*|\.[0-9]+))?$", fieldText)) {
 							errors.Add(STRING_VALIDATION.DECIMAL);
 						}
 						break;

@@ -89,13 +89,18 @@ namespace Com.Sellato.Utils
 			string temp = System.Environment.GetEnvironmentVariable("TEMP");
 			FileStream tempOut = FileUtils.CreateTempFile(temp);
 			StreamWriter tempStreamWriter = new StreamWriter(tempOut, Encoding.UTF8);
-			xsl.Transform(xml.CreateNavigator(), null, tempStreamWriter, (System.Xml.XmlResolver)new XmlUrlResolver());
-			// Closing the file stream flushes it. The StreamWriter's buffer is never flushed on
-			// its own, so output still in that buffer may be lost.
-			tempOut.Close();
-			string sum = FileUtils.GetAsString(tempOut.Name);
-			// The temporary file is deleted only when nothing above throws.
-			File.Delete(tempOut.Name);
+			string sum;
+			try {
+				xsl.Transform(xml.CreateNavigator(), null, tempStreamWriter, (System.Xml.XmlResolver)new XmlUrlResolver());
+				// The writer's buffer goes to the file before the file is closed and read.
+				tempStreamWriter.Flush();
+				tempOut.Close();
+				sum = FileUtils.GetAsString(tempOut.Name);
+			} finally {
+				// The temporary file is closed and deleted even when the transform throws.
+				tempOut.Close();
+				File.Delete(tempOut.Name);
+			}
 			return sum;
 		}
 

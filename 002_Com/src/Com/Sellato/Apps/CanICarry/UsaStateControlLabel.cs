@@ -112,8 +112,14 @@ namespace Com.Sellato.Apps.CanICarry
 
 			set 
 			{ 
+				// The label's clicks raise this state's Click, and a replaced label's no longer do.
 				if( value is Label )
+				{
+					if( myLabel != null )
+						myLabel.Click -= new System.EventHandler( myLabel_Click );
 					myLabel = (Label) value;
+					myLabel.Click += new System.EventHandler( myLabel_Click );
+				}
 			} 
 		}
 		#endregion
