@@ -40,7 +40,8 @@ namespace Com.Sellato.Utils
 			get
 			{
 				ExtendedTreeNode tempRoot = this;
-				while( tempRoot.Parent != null )
+				// A plain TreeNode above ends the walk: it is not an ExtendedTreeNode to return.
+				while( tempRoot.Parent is ExtendedTreeNode )
 					tempRoot = tempRoot.Parent as ExtendedTreeNode;
 
 				return tempRoot;

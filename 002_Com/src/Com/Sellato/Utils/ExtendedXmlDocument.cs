@@ -315,7 +315,8 @@ namespace Com.Sellato.Utils
 					foreach( XmlNode childNode in tempNode.ParentNode.ChildNodes )
 					{
 						if( childNode.Name == tempNode.Name ){ count++; }
-						if( object.ReferenceEquals(childNode, tempNode) ){ index = count -1; }
+						// GetNode counts same-named siblings from 1.
+						if( object.ReferenceEquals(childNode, tempNode) ){ index = count; }
 					}
 					if( count > 1 ){ path.Insert(0, "[" + index + "]" ); }
 				}

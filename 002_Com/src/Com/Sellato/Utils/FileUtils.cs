@@ -94,9 +94,15 @@ namespace Com.Sellato.Utils
 			string contents = null;
 			FileStream fs = new FileStream( filename, FileMode.Open );
 			StreamReader	r = new StreamReader( fs );
-			contents = r.ReadToEnd();
-			r.Close();
-			fs.Close();
+			try
+			{
+				contents = r.ReadToEnd();
+			}
+			finally
+			{
+				r.Close();
+				fs.Close();
+			}
 
 			return contents;
 		}
@@ -131,9 +137,15 @@ namespace Com.Sellato.Utils
 											
 			StreamWriter w = new StreamWriter(fs);
 
-			w.Write( contents );
-			w.Close();
-			fs.Close();
+			try
+			{
+				w.Write( contents );
+			}
+			finally
+			{
+				w.Close();
+				fs.Close();
+			}
 		}
 
 		/// <summary>

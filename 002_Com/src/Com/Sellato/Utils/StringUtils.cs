@@ -499,9 +499,9 @@ namespace Com.Sellato.Utils
 		/// </summary>
 		/// <param name="source">the string to modify</param>
 		public static void RemoveInvalidXmlChars(ref string source) {
-			// Only these four control characters are removed. Other characters that XML does not
-			// allow are kept.
-			Int32[] illegalChars = {0x1F, 0xB, 0xC, 0xE};
+			// Every control character that XML does not allow: all below 0x20 but tab, LF and CR.
+			Int32[] illegalChars = {0x0, 0x1, 0x2, 0x3, 0x4, 0x5, 0x6, 0x7, 0x8, 0xB, 0xC, 0xE, 0xF,
+				0x10, 0x11, 0x12, 0x13, 0x14, 0x15, 0x16, 0x17, 0x18, 0x19, 0x1A, 0x1B, 0x1C, 0x1D, 0x1E, 0x1F};
 			foreach(int ic in illegalChars) {
 				string toReplace = new string((char)ic, 1);
 				source = source.Replace(toReplace, "");

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -19,7 +20,7 @@ namespace Com.Sellato.Utils
 		public const string XML_DATETIME_FORMAT = "yyyy-MM-ddTHH:mm:sszzz";
 		
 		public static string ConvertToXmlSchemaDateTime(DateTime dt) {
-			return dt.ToString(XML_DATETIME_FORMAT);
+			return dt.ToString(XML_DATETIME_FORMAT, CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
