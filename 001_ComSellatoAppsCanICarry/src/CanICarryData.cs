@@ -248,12 +248,12 @@ namespace Com.Sellato.Apps.CanICarry {
 				
 				if(stateCCWInfo!=null && stateCCWInfo.Reciprocity != null) {
 					foreach(DictionaryEntry entry in stateCCWInfo.Reciprocity) {
-						US_STATES honoredState = (US_STATES) entry.Key;
+						US_STATES honoringState = (US_STATES) entry.Key;
 						CCW_RELATION ccwRelation = (CCW_RELATION) entry.Value;
 						
 						// This inverts each state's Reciprocity table. The entry key is the
 						// honouring state, and the issuing state becomes the inner key.
-						IDictionary map = myStateHonorsPermits[honoredState] as IDictionary;
+						IDictionary map = myStateHonorsPermits[honoringState] as IDictionary;
 						
 						map[stateCCWInfo.Name] = ccwRelation;
 					}

@@ -26,7 +26,7 @@ namespace Com.Sellato.Apps.CanICarry
         public DateTime LastUpdated = DateTime.MinValue;
 
         /// <summary>
-        /// Key is US_STATES, value is CCW_RELATION: how this state treats permits issued by the key
+        /// Key is US_STATES, value is CCW_RELATION: how the key state treats permits issued by this
         /// state.
         /// </summary>
         public IDictionary Reciprocity = new Hashtable();
@@ -46,8 +46,8 @@ namespace Com.Sellato.Apps.CanICarry
         }
 
         /// <summary>
-        /// Enum values are written by name, and LastUpdated with the current culture's format.
-        /// LoadXmlNode parses both back, so the file should be read under the same culture.
+        /// Enum values are written by name, and LastUpdated in the invariant culture, which
+        /// LoadXmlNode parses back under any culture.
         /// </summary>
         public XmlNode ToXmlNode(XmlDocument xd)
         {

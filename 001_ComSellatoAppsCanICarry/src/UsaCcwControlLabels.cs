@@ -158,12 +158,12 @@ namespace Com.Sellato.Apps.CanICarry
             honorsText.Append("Honors permits from: \n");
 			foreach(DictionaryEntry d in honors)
 			{
-                US_STATES honoring_state = (US_STATES) d.Key;
+                US_STATES honoredState = (US_STATES) d.Key;
                 CCW_RELATION relation = (CCW_RELATION) d.Value;
                 if (relation != CCW_RELATION.NONE)
                 {
                     hasCcw = true;
-                    honorsText.Append(CanICarryUtils.LookupStateFullName(honoring_state));
+                    honorsText.Append(CanICarryUtils.LookupStateFullName(honoredState));
                     if (relation==CCW_RELATION.HONORS_RESIDENT)
                     {
                         honorsText.Append(" (resident only)");
