@@ -405,19 +405,17 @@ namespace Com.Sellato.Utils
 			char[] chars = text.ToCharArray();
 			StringBuilder sb = new StringBuilder();	
 
-			// Despite its name, true means "keep this character", because no match was found in
-			// charactersToRemove.
-			bool foundCharToRemove = true;
+			bool keepCharacter = true;
 			for (int i=0; i < chars.Length; ++ i) {
-				foundCharToRemove = true;
+				keepCharacter = true;
 				for (int j=0; j < charactersToRemove.Length; ++ j) {
 					if (chars[i].CompareTo(charactersToRemove[j]) == 0) {
-						foundCharToRemove = false;
+						keepCharacter = false;
 						break;
 					}
 				}
 
-				if (foundCharToRemove)
+				if (keepCharacter)
 					sb.Append(chars[i].ToString());
 			}
 
