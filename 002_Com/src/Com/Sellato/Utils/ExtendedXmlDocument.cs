@@ -57,7 +57,7 @@ namespace Com.Sellato.Utils
 			StringWriter stringWriter = new StringWriter( contents );
 
 			XmlTextWriter outputXmlTextWriter = 
-				new XmlTextWriter( new StringWriter(contents) );
+				new XmlTextWriter( stringWriter );
 			outputXmlTextWriter.Formatting = Formatting.Indented;
 			outputXmlTextWriter.Indentation = 1;
 			outputXmlTextWriter.IndentChar = '\t';

@@ -82,27 +82,26 @@ namespace Com.Sellato.Utils
 			XmlValidatingReader xsr = new XmlValidatingReader(xtr);
 			xsr.XmlResolver = null;
 			XslTransform xsl = new XslTransform();
-			xsl.Load(xsr, (XmlResolver)new XmlUrlResolver(), typeof(XmlUtils).Assembly.Evidence);
+			xsl.Load(xsr, new XmlUrlResolver(), typeof(XmlUtils).Assembly.Evidence);
 			return RunXmlThroughXsl(xml, xsl);
 		}
 
 		public static string RunXmlThroughXsl(XmlDocument xml, XslTransform xsl){
-			string temp = System.Environment.GetEnvironmentVariable("TEMP");
-			FileStream tempOut = FileUtils.CreateTempFile(temp);
+			FileStream tempOut = FileUtils.CreateTempFile();
 			StreamWriter tempStreamWriter = new StreamWriter(tempOut, Encoding.UTF8);
-			string sum;
+			string result;
 			try {
-				xsl.Transform(xml.CreateNavigator(), null, tempStreamWriter, (System.Xml.XmlResolver)new XmlUrlResolver());
+				xsl.Transform(xml.CreateNavigator(), null, tempStreamWriter, new XmlUrlResolver());
 				// The writer's buffer goes to the file before the file is closed and read.
 				tempStreamWriter.Flush();
 				tempOut.Close();
-				sum = FileUtils.GetAsString(tempOut.Name);
+				result = FileUtils.GetAsString(tempOut.Name);
 			} finally {
 				// The temporary file is closed and deleted even when the transform throws.
 				tempOut.Close();
 				File.Delete(tempOut.Name);
 			}
-			return sum;
+			return result;
 		}
 
 		public static string ReadXml(string fileName)
@@ -137,9 +136,8 @@ namespace Com.Sellato.Utils
 		{
 			StringBuilder sb = new StringBuilder();
 			StringWriter sw = new StringWriter(sb);
-			// This writer wraps a second StringWriter on the same StringBuilder, so sw is never
-			// written to. Nothing is flushed before the read, so buffered output may be missing.
-			XmlTextWriter xmlTW = new XmlTextWriter(new StringWriter(sb));
+			// Nothing is flushed before the read, so buffered output may be missing.
+			XmlTextWriter xmlTW = new XmlTextWriter(sw);
 			xmlTW.Formatting = Formatting.Indented;
 			xmlTW.Indentation = 1;
 			xmlTW.IndentChar = '\t';
