@@ -89,7 +89,7 @@ namespace Com.Sellato.Apps.CanICarry {
 
         private void InitGUI() {
             // init GUI
-            this.Text = "Can I Carry? v1.5";
+            this.Text = "Can I Carry? v" + TEXT.APP_VERSION;
 
             // setup list view column comparers?
             ListViewItemComparer comparer = new Com.Sellato.Utils.ListViewItemComparer();
@@ -749,13 +749,13 @@ namespace Com.Sellato.Apps.CanICarry {
         // used for mapping point to column index
         // returns -1 if not found in headers
         private int getLvPermitsColumnIndex(Point p) {
-            int columnPadding = 0;
+            int columnRightEdge = 0;
             // Adds up column widths until the point falls inside one. With widths 97 and 142, x =
             // 200 is past 97 but within 239, so it maps to column 1. A point to the right of all
             // six columns returns -1.
             for(int i=0; i<lv_Permits.Columns.Count; i++) {
-                columnPadding += lv_Permits.Columns[i].Width;
-                if(p.X <= columnPadding) {
+                columnRightEdge += lv_Permits.Columns[i].Width;
+                if(p.X <= columnRightEdge) {
                     return i;
                 }
             }

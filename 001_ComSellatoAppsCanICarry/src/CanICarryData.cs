@@ -117,7 +117,7 @@ namespace Com.Sellato.Apps.CanICarry {
 		/// </summary>
 		public int SetPermit(US_STATES statePermit, CCW_PERMIT_TYPE permitType) {
 			StateCCWInfo myState = myStateCcwInfos[statePermit] as StateCCWInfo;
-			int numCoveredStates = 0;
+			int coveredStatesChange = 0;
 
 			CCW_PERMIT_TYPE	oldPermitType	= CCW_PERMIT_TYPE.NONE;
 			if(myPermits.Contains(statePermit)) {
@@ -125,14 +125,14 @@ namespace Com.Sellato.Apps.CanICarry {
 			}
 
 			if(oldPermitType==permitType) {	// Nothing's changed, so do nothing!
-				return numCoveredStates;
+				return coveredStatesChange;
 			}
 
 			// A non-resident permit is refused for a state that does not issue one. Any permit is
 			// refused for a state that issues none, or that the loaded database omits.
 			if(myState == null || myState.CCWStatus == CCW_STATUS.NO_ISSUE || 
 			   (permitType == CCW_PERMIT_TYPE.NON_RESIDENT && !myState.NonResidentPermit)) {
-				return numCoveredStates;
+				return coveredStatesChange;
 			}
 
 			// Uncover the states the permit previously covered
@@ -155,7 +155,7 @@ namespace Com.Sellato.Apps.CanICarry {
 					if(relation > CCW_RELATION.NONE && honorers.Contains(statePermit)) {
 						honorers.Remove(statePermit);
 						if(honorers.Count == 0) {
-							numCoveredStates--;
+							coveredStatesChange--;
 						}
 					}
 				}
@@ -184,18 +184,18 @@ namespace Com.Sellato.Apps.CanICarry {
 							// The count rises only on the first honourer, so several permits
 							// honoured in one state still count it once.
 							if(honorers.Count == 0) {
-								numCoveredStates++;
+								coveredStatesChange++;
 							}
 							honorers.Add(statePermit);
 						}
 					}
 				}
 			}
-			myStatesCovered += numCoveredStates;
+			myStatesCovered += coveredStatesChange;
 			
 			RecalculateStatistics();
 
-			return numCoveredStates;
+			return coveredStatesChange;
 		}
 		
 		/// <summary>
