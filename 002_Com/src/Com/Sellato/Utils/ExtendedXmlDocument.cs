@@ -359,13 +359,13 @@ namespace Com.Sellato.Utils
 			// save the first node created, in the event we need to delete it,
 			// in case we cannot create a valid path
 			XmlNode firstChildCreated = null;
-			bool NO_MORE_NODES = false;
+			bool noMoreNodes = false;
 
 			for( int i = 0; i < parsedNames.Length; i++ )
 			{
 				if( tempWidestAncestor == null ) 
 				{
-					NO_MORE_NODES = true;
+					noMoreNodes = true;
 					break;
 				}
 
@@ -397,7 +397,7 @@ namespace Com.Sellato.Utils
 				// if this name equals the last element
 				//	create node and retrieve it.
 
-				if( NO_MORE_NODES ) 
+				if( noMoreNodes ) 
 					break;
 
 				if( !contents )
@@ -413,7 +413,7 @@ namespace Com.Sellato.Utils
 						// then this path is not valid
 						if( nodeAndIndex.Index != 1 )
 						{
-							NO_MORE_NODES = true;
+							noMoreNodes = true;
 							break;
 						}
 						else
@@ -428,7 +428,7 @@ namespace Com.Sellato.Utils
 				} // create contents
 			} // end loop through paths
 
-			if( NO_MORE_NODES && firstChildCreated != null )
+			if( noMoreNodes && firstChildCreated != null )
 			{
 				// if node is not to be found and we've created a node above some ancestor
 				//	mistakenly, remove that node now.
@@ -436,7 +436,7 @@ namespace Com.Sellato.Utils
 			}
 			
 			// A path that cannot be made gives no node, not the ancestor where it stopped.
-			return NO_MORE_NODES ? null : tempWidestAncestor;
+			return noMoreNodes ? null : tempWidestAncestor;
 		}
 
 		/// <summary>

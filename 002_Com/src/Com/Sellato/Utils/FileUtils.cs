@@ -62,13 +62,13 @@ namespace Com.Sellato.Utils
 		/// </summary>
 		public static byte[] ReadBytes( FileInfo fi )
 		{
-			FileStream context = System.IO.File.OpenRead( fi.FullName );
+			FileStream fileStream = System.IO.File.OpenRead( fi.FullName );
 
 			try
 			{
-				byte[] rawBytes = new byte[context.Length];
+				byte[] rawBytes = new byte[fileStream.Length];
 				// all at once, could do in small chunks
-				context.Read( rawBytes, 0, (int) context.Length );
+				fileStream.Read( rawBytes, 0, (int) fileStream.Length );
 			
 
 				return rawBytes;
@@ -79,7 +79,7 @@ namespace Com.Sellato.Utils
 			}
 			finally
 			{
-				context.Close();
+				fileStream.Close();
 			}
 		}
 		
